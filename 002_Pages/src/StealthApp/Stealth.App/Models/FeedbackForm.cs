@@ -1,0 +1,13 @@
+using System.ComponentModel.DataAnnotations;
+using Stealth.Shared.Extensions;
+
+namespace Stealth.app.Models
+{
+    public class FeedbackForm
+    {
+
+        [Required(ErrorMessage = "Feedback is required")]
+        public string Details { get; set; }
+
+    }
+}

@@ -1,0 +1,16 @@
+using System.ComponentModel.DataAnnotations;
+using Stealth.app.Helpers;
+
+namespace Stealth.app.Models
+{
+    public class NewPasswordForm
+    {
+        [Required(ErrorMessage = "Password Must Be Entered")]
+        [StringLength(30, ErrorMessage = "Password must be at least 8 characters long.", MinimumLength = 8)]
+        public string Password1 { get; set; }
+
+        [Required(ErrorMessage = "Password Must Be Entered")]
+        [Compare("Password1", ErrorMessage = "Passwords do not match")]
+        public string Password2 { get; set; }
+    }
+}
