@@ -24,9 +24,9 @@ namespace Stealth.app.Components
 
         public string SelectedOption { get; set; }
 
-        MudChip mcNotGoing { get; set; }
-        MudChip mcPassenger { get; set; }
-        MudChip mcDriving { get; set; }
+        MudChip<string> mcNotGoing { get; set; }
+        MudChip<string> mcPassenger { get; set; }
+        MudChip<string> mcDriving { get; set; }
 
         protected override async Task OnParametersSetAsync()
         {
@@ -39,18 +39,6 @@ namespace Stealth.app.Components
                 if (eventattend.Userdetailsid == userid && eventattend.Eventid == events.Id)
                 {
                     SelectedOption = eventattend.Option;
-                    switch (eventattend.Option)
-                    {
-                        case "Driving":
-                            mcDriving.IsSelected = true;
-                            break;
-                        case "Passenger":
-                            mcPassenger.IsSelected = true;
-                            break;
-                        case "Not Going":
-                            mcNotGoing.IsSelected = true;
-                            break;
-                    }
                     StateHasChanged();
                     break;
                 }
@@ -175,7 +163,7 @@ namespace Stealth.app.Components
             grid.AddAttribute(35, "Class", "mt-n4");
             grid.AddAttribute(36, "ChildContent", (RenderFragment)(item =>
             {
-                item.OpenComponent<MudChip>(37);
+                item.OpenComponent<MudChip<string>>(37);
                 item.AddAttribute(38, "Align", "Align.Center");
                 item.AddAttribute(39, "Color", Color.Secondary);
                 item.AddAttribute(40, "Class", "w-100");
@@ -311,10 +299,10 @@ namespace Stealth.app.Components
                 grid.AddAttribute(119, "xs", 12);
                 grid.AddAttribute(120, "ChildContent", (RenderFragment)(item =>
                 {
-                    item.OpenComponent<MudChipSet>(121);
-                    item.AddAttribute(122, "MultiSelection", false);
-                    item.AddAttribute(123, "Filter", true);
-                    item.AddAttribute(124, "Mandatory", false);
+                    item.OpenComponent<MudChipSet<string>>(121);
+                    item.AddAttribute(122, "SelectionMode", SelectionMode.ToggleSelection);
+                    item.AddAttribute(123, "CheckMark", true);
+                    item.AddAttribute(124, "SelectedValue", SelectedOption);
                     item.AddAttribute(125, "ChildContent", (RenderFragment)(chips =>
                     {
                         AddOptionChip(chips, 126, "Driving", Color.Success, chip => mcDriving = chip);
@@ -330,15 +318,15 @@ namespace Stealth.app.Components
             builder.CloseComponent();
         }
 
-        private void AddOptionChip(RenderTreeBuilder chips, int sequence, string option, Color selectedColor, Action<MudChip> capture)
+        private void AddOptionChip(RenderTreeBuilder chips, int sequence, string option, Color selectedColor, Action<MudChip<string>> capture)
         {
-            chips.OpenComponent<MudChip>(sequence);
+            chips.OpenComponent<MudChip<string>>(sequence);
             chips.AddAttribute(sequence + 1, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => OptionChecked(option)));
             chips.AddAttribute(sequence + 2, "Text", option);
             chips.AddAttribute(sequence + 3, "Variant", Variant.Outlined);
             chips.AddAttribute(sequence + 4, "SelectedColor", selectedColor);
             chips.AddAttribute(sequence + 5, "ChildContent", (RenderFragment)(content => content.AddContent(sequence + 6, option)));
-            chips.AddComponentReferenceCapture(sequence + 7, chip => capture((MudChip)chip));
+            chips.AddComponentReferenceCapture(sequence + 7, chip => capture((MudChip<string>)chip));
             chips.CloseComponent();
         }
 
@@ -378,14 +366,14 @@ namespace Stealth.app.Components
             }
             foreach (string driver in drivers)
             {
-                builder.OpenComponent<MudChip>(181);
+                builder.OpenComponent<MudChip<string>>(181);
                 builder.AddAttribute(182, "Color", Color.Success);
                 builder.AddAttribute(183, "ChildContent", (RenderFragment)(chip => chip.AddContent(184, driver)));
                 builder.CloseComponent();
             }
             foreach (string passenger in passengers)
             {
-                builder.OpenComponent<MudChip>(185);
+                builder.OpenComponent<MudChip<string>>(185);
                 builder.AddAttribute(186, "Color", Color.Warning);
                 builder.AddAttribute(187, "ChildContent", (RenderFragment)(chip => chip.AddContent(188, passenger)));
                 builder.CloseComponent();

@@ -4,7 +4,7 @@ using MudBlazor;
 
 namespace Stealth.app.Components;
 
-public partial class Facebook
+public partial class Facebook : ComponentBase
 {
     [Parameter]    
     public string url { get; set; } = "";

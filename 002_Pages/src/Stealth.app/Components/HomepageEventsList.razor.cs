@@ -6,7 +6,7 @@ using Stealth.shared.Models;
 
 namespace Stealth.app.Components;
 
-public partial class HomeEventsList
+public partial class HomeEventsList : ComponentBase
 {
     [Parameter]
     public IEnumerable<VHomepage> homepage { get; set; }
@@ -76,7 +76,7 @@ public partial class HomeEventsList
         grid.AddAttribute(24, "Class", "mx-2");
         grid.AddAttribute(25, "ChildContent", (RenderFragment)(item =>
         {
-            item.OpenComponent<MudChip>(26);
+            item.OpenComponent<MudChip<string>>(26);
             item.AddAttribute(27, "Variant", Variant.Filled);
             item.AddAttribute(28, "Color", Color.Secondary);
             item.AddAttribute(29, "Class", "w-100");
@@ -133,7 +133,7 @@ public partial class HomeEventsList
         grid.AddAttribute(55, "Class", "mx-2 d-flex justify-content-end");
         grid.AddAttribute(56, "ChildContent", (RenderFragment)(item =>
         {
-            item.OpenComponent<MudChip>(57);
+            item.OpenComponent<MudChip<string>>(57);
             item.AddAttribute(58, "Variant", Variant.Filled);
             item.AddAttribute(59, "Color", Color.Primary);
             item.AddAttribute(60, "Class", "px-6");

@@ -6,7 +6,7 @@ using MudBlazor;
 using Stealth.shared.Models;
 
 namespace Stealth.app.Components;
-    public partial class HomeSponsorsList
+    public partial class HomeSponsorsList : ComponentBase
 {
     [Parameter]
     public IEnumerable<VHomepage> homepage {get;set;}
@@ -48,7 +48,7 @@ namespace Stealth.app.Components;
         grid.AddAttribute(8, "Class", "mx-2");
         grid.AddAttribute(9, "ChildContent", (RenderFragment)(item =>
         {
-            item.OpenComponent<MudChip>(10);
+            item.OpenComponent<MudChip<string>>(10);
             item.AddAttribute(11, "Variant", Variant.Filled);
             item.AddAttribute(12, "Class", "px-8");
             item.AddAttribute(13, "Color", Color.Primary);

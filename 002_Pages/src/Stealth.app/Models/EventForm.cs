@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel.DataAnnotations;
 using System.Reflection.Emit;
-using Stealth.Shared.Classes;
 
 namespace Stealth.app.Models
 {

@@ -1,5 +1,4 @@
 using System.ComponentModel.DataAnnotations;
-using Stealth.Shared.Extensions;
 
 namespace Stealth.app.Models
 {

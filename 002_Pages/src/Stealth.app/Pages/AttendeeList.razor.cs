@@ -133,7 +133,7 @@ public class AttendeeList : ComponentBase {
         }));
         builder.CloseComponent();
         foreach (string name in names) {
-            builder.OpenComponent<MudChip>(seq + 6);
+            builder.OpenComponent<MudChip<string>>(seq + 6);
             builder.AddAttribute(seq + 7, "Color", color);
             builder.AddAttribute(seq + 8, "ChildContent", (RenderFragment)(b => b.AddContent(seq + 9, name)));
             builder.CloseComponent();

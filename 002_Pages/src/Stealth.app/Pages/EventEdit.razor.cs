@@ -272,8 +272,8 @@ namespace Stealth.app.Pages
             builder.OpenComponent<MudCheckBox<bool>>(29);
             builder.AddAttribute(30, "Size", Size.Small);
             builder.AddAttribute(31, "Color", Color.Primary);
-            builder.AddAttribute(32, "Checked", model.Isclubstand);
-            builder.AddAttribute(33, "CheckedChanged", EventCallback.Factory.Create<bool>(this, (bool value) => model.Isclubstand = value));
+            builder.AddAttribute(32, "Value", model.Isclubstand);
+            builder.AddAttribute(33, "ValueChanged", EventCallback.Factory.Create<bool>(this, (bool value) => model.Isclubstand = value));
             builder.AddAttribute(34, "ChildContent", (RenderFragment)(label => label.AddContent(0, "Stealth Club Stand")));
             builder.CloseComponent();
 

@@ -11,7 +11,6 @@ using Microsoft.AspNetCore.Components.Web;
 using MudBlazor;
 using Microsoft.JSInterop;
 using Stealth.shared.Models;
-using Stealth.shared.Forms;
 using Stealth.app.Services;
 using Stealth.app.Components;
 

@@ -4,8 +4,6 @@ using System.ComponentModel.DataAnnotations;
 using MudBlazor;
 using Microsoft.JSInterop;
 using System.Text.Json;
-using Stealth.app.GlobalClass;
-using static MudBlazor.CategoryTypes;
 using Stealth.app.Services;
 using Stealth.app.Models;
 using System.Collections;

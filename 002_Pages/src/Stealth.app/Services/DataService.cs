@@ -15,7 +15,6 @@ using Stealth.shared.Helpers;
 using Stealth.shared.Models;
 using Microsoft.JSInterop;
 using static System.Net.WebRequestMethods;
-using Stealth.shared.Interfaces;
 
 namespace Stealth.app.Services
 {

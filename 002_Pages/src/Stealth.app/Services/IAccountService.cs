@@ -1,0 +1,15 @@
+using Stealth.app.Models;
+
+namespace Stealth.app.Services
+{
+    public interface IAccountService
+    {
+        Task<bool> LoginAsync(LoginModel2 model);
+        Task<bool> UserHasAccessAsync(string email);
+        Task<bool> LogoutAsync();
+        Task<string> GetToken();
+        Task<string> GetNickname();
+        Task<int> GetUserDetailsID();
+        int GetConfigsID();
+    }
+}
