@@ -72,6 +72,16 @@ public class AppTestContext : BunitContext
         return id;
     }
 
+    // Retries an assertion while the page's async handlers finish.
+    public static async Task Eventually(Action assertion)
+    {
+        for (int i = 0; ; i++)
+        {
+            try { assertion(); return; }
+            catch when (i < 100) { await Task.Delay(100); }
+        }
+    }
+
     sealed class LocalStorageGet(Dictionary<string, string> items)
         : JSRuntimeInvocationHandlerBase<string?>(i => i.Identifier == "localStorage.getItem", false)
     {
@@ -94,4 +104,11 @@ public class AppTestContext : BunitContext
             return Task.FromResult<IJSVoidResult>(null!);
         }
     }
+}
+
+public static class RenderedExtensions
+{
+    // The input of the Mud field with this label.
+    public static AngleSharp.Dom.IElement Field<T>(this IRenderedComponent<T> cut, string label) where T : IComponent =>
+        cut.FindAll(".mud-input-control").First(c => c.QuerySelector("label")?.TextContent.Trim() == label.Trim()).QuerySelector("input, textarea")!;
 }
