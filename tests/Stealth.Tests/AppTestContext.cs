@@ -42,10 +42,12 @@ public class AppTestContext : BunitContext
 
     public NavigationManager Nav => Services.GetRequiredService<NavigationManager>();
 
+    public IRenderedComponent<MainLayout> Layout { get; private set; } = null!;
+
     // A page inside MainLayout, as the router shows it.
     public IRenderedComponent<T> RenderPage<T>(params (string Name, object? Value)[] parameters) where T : IComponent
     {
-        var layout = Render<MainLayout>(p => p.Add(l => l.Body, b =>
+        var layout = Layout = Render<MainLayout>(p => p.Add(l => l.Body, b =>
         {
             b.OpenComponent<T>(0);
             foreach (var (name, value) in parameters) b.AddAttribute(1, name, value);

@@ -176,7 +176,7 @@ namespace Stealth.app.Pages
             builder.OpenComponent<DataAnnotationsValidator>(0);
             builder.CloseComponent();
 
-            if (evnt.Id == 0)
+            if (evnt?.Id == 0)
             {
                 builder.OpenComponent<MudText>(1);
                 builder.AddAttribute(2, "Typo", Typo.h6);
