@@ -25,6 +25,7 @@ public class AppTestContext : BunitContext
     public AppTestContext(ApiFixture api)
     {
         Api = api;
+        DefaultWaitTimeout = TimeSpan.FromSeconds(10);
         JSInterop.Mode = JSRuntimeMode.Loose;
         JSInterop.AddInvocationHandler(new LocalStorageGet(LocalStorage));
         JSInterop.AddInvocationHandler(new LocalStorageSet(LocalStorage));

@@ -37,8 +37,8 @@ public class EventTests(ApiFixture api)
         });
 
         var again = ctx.RenderPage<EventsPage>(("eventid", eventid));
-        again.WaitForAssertion(() => Assert.Contains("Who's going", again.Markup));
-        Assert.Contains("mud-chip-selected", again.FindAll(".mud-chip").First(c => c.TextContent.Contains("Driving")).ClassName);
+        again.WaitForAssertion(() => Assert.Contains("mud-chip-selected", again.FindAll(".mud-chip").First(c => c.TextContent.Contains("Driving")).ClassName));
+        Assert.Contains("Who's going", again.Markup);
         Assert.Contains("Dev", again.FindAll(".mud-chip").Last().TextContent);
     }
 
