@@ -14,10 +14,14 @@ public class SharedTests(ApiFixture api)
     public async Task JwtParser_reads_the_role_claim_of_the_APIs_token_but_not_a_role_list()
     {
         await using var ctx = new AppTestContext(api);
-        var (email, _) = await ctx.Member("Rolf", "admin");
-        var res = await api.CreateClient().PostAsJsonAsync("/auth/login", new LoginModel { Email = email, Password = "password1", Configsid = 1 });
-        string jwt = (await res.Content.ReadFromJsonAsync<TokenModel>())!.jwtBearer!;
-        Assert.Equal("admin", JwtParser.ParseClaimsFromJwt(jwt).Single(c => c.Type == ClaimTypes.Role).Value);
+        // "Who???" puts '_' of the URL-safe alphabet into the token's payload.
+        foreach (var (nickname, role) in new[] { ("Rolf", "admin"), ("Who???", "user") })
+        {
+            var (email, _) = await ctx.Member(nickname, role);
+            var res = await api.CreateClient().PostAsJsonAsync("/auth/login", new LoginModel { Email = email, Password = "password1", Configsid = 1 });
+            string jwt = (await res.Content.ReadFromJsonAsync<TokenModel>())!.jwtBearer!;
+            Assert.Equal(role, JwtParser.ParseClaimsFromJwt(jwt).Single(c => c.Type == ClaimTypes.Role).Value);
+        }
 
         string payload = Convert.ToBase64String(Encoding.UTF8.GetBytes("{\"role\":[\"admin\",\"super\"]}")).TrimEnd('=');
         Assert.DoesNotContain(JwtParser.ParseClaimsFromJwt("e30." + payload + ".sig"), c => c.Type == ClaimTypes.Role);

@@ -39,7 +39,7 @@ namespace Stealth.shared.Helpers
                 case 2: base64 += "=="; break;
                 case 3: base64 += "="; break;
             }
-            return Convert.FromBase64String(base64);
+            return Convert.FromBase64String(base64.Replace('-', '+').Replace('_', '/'));
         }
     }
 }
