@@ -1,3 +1,4 @@
+using System.Net;
 using Bunit;
 using Microsoft.Extensions.DependencyInjection;
 using Stealth.app.Pages;
@@ -127,6 +128,41 @@ public class AccountTests(ApiFixture api)
             var page = ctx.Render<NewPassword>(p => p.Add(x => x.NewPasswordResetKey, key));
             page.WaitForAssertion(() => Assert.Contains("Your password reset has expired", page.Markup));
         }
+    }
+
+    [Fact]
+    public async Task A_reset_or_new_password_request_that_the_API_fails_says_so_and_can_be_sent_again()
+    {
+        await using var ctx = new AppTestContext(api);
+        ctx.Services.AddScoped(sp => api.CreateClient(new ServerError("/auth/reset", "/auth/newpassword")));
+        var (email, id) = await ctx.Member("Unlucky");
+        var reset = ctx.RenderPage<PasswordReset>();
+        reset.Field("Email Address").Change(email);
+        reset.Find("form").Submit();
+        reset.WaitForAssertion(() => Assert.Contains("Password Reset request failed", ctx.Layout.Markup));
+        Assert.False(reset.Find("button[type=submit]").HasAttribute("disabled"));
+
+        using (var db = api.Db())
+        {
+            var u = db.Userdetails.Find(id)!;
+            u.Passwordresetkey = "livekey";
+            u.Timepasswordresetexpires = DateTime.Now.AddHours(1);
+            db.SaveChanges();
+        }
+        var page = ctx.Render<NewPassword>(p => p.Add(x => x.NewPasswordResetKey, "livekey"));
+        page.WaitForAssertion(() => page.Field("Password Again"));
+        page.Field("Password").Change("newpassword2");
+        page.Field("Password Again").Change("newpassword2");
+        page.Find("form").Submit();
+        page.WaitForAssertion(() => Assert.Contains("Your password reset has failed", ctx.Layout.Markup));
+        Assert.False(page.Find("button[type=submit]").HasAttribute("disabled"));
+    }
+
+    // Answers these paths with a server error; everything else reaches the stand-in.
+    sealed class ServerError(params string[] paths) : DelegatingHandler
+    {
+        protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken token) =>
+            paths.Contains(request.RequestUri!.AbsolutePath) ? Task.FromResult(new HttpResponseMessage(HttpStatusCode.InternalServerError)) : base.SendAsync(request, token);
     }
 
     [Fact]

@@ -29,6 +29,8 @@ public sealed class ApiFixture : IDisposable
 
     public HttpClient CreateClient() => factory.CreateClient();
 
+    public HttpClient CreateClient(params DelegatingHandler[] handlers) => factory.CreateDefaultClient(handlers);
+
     public dbContext Db() =>
         new(new DbContextOptionsBuilder<dbContext>().UseMySql(ConnectionString, ServerVersion.Parse("10.11.0-mariadb")).Options);
 

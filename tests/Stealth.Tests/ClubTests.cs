@@ -31,6 +31,9 @@ public class ClubTests(ApiFixture api)
         await using var ctx = new AppTestContext(api);
         int me = await ctx.SignIn("Fred");
         var page = ctx.RenderPage<FeedbackPage>();
+        page.Field("Feedback").Change(new string('x', 5001));
+        page.Find("form").Submit();
+        page.WaitForAssertion(() => Assert.Contains("Feedback failed, please try again", ctx.Layout.Markup));
         page.Field("Feedback").Change("More track days please");
         page.Find("form").Submit();
         await AppTestContext.Eventually(() => { using var db = api.Db(); Assert.Equal(me, db.Feedbacks.Single(f => f.Details == "More track days please").Createdbyuserid); });

@@ -84,10 +84,18 @@ public class NewPassword: ComponentBase
                 success = true;
                 NavManager.NavigateTo("/login", false, false);
             }
+            else
+            {
+                Snackbar.Add("Your password reset has failed. Please try again", Severity.Error);
+                bButtonDisabled = false;
+                StateHasChanged();
+            }
         }
         catch (Exception e)
         {
             await jsr.InvokeVoidAsync("alert", "Warning! New Password Exception " + e.Message.ToString());
+            bButtonDisabled = false;
+            StateHasChanged();
         }
     }
 

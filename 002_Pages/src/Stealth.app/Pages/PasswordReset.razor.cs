@@ -60,10 +60,18 @@ public class PasswordReset: ComponentBase
                 Snackbar.Add("Password Reset request accepted. Please check your email", Severity.Success);
                 NavManager.NavigateTo("/login", false, false);
             }
+            else
+            {
+                Snackbar.Add("Password Reset request failed. Please try again", Severity.Error);
+                bButtonDisabled = false;
+                StateHasChanged();
+            }
         }
         catch (Exception e)
         {
             await jsr.InvokeVoidAsync("alert", "Warning! Password Reset Exception " + e.Message.ToString());
+            bButtonDisabled = false;
+            StateHasChanged();
         }
     }
 

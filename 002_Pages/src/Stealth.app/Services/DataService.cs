@@ -507,7 +507,7 @@ namespace Stealth.app.Services
                 await _jsr.InvokeVoidAsync("alert", "Warning! Save Feedback Exception "+ex.Message.ToString());
                 return false;
             }
-            return true;
+            return false;
         }
         public async Task<shared.Models.Userdetails> SaveUserDetails(shared.Models.Userdetails ud)
         {
@@ -657,7 +657,7 @@ namespace Stealth.app.Services
                 await _jsr.InvokeVoidAsync("alert", "Warning! Attending Event Exception "+ex.Message.ToString());
                 return false;
             }
-            return true;
+            return false;
         }
         public int? ToNullableInt(string s)
         {
