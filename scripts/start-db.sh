@@ -36,6 +36,6 @@ GRANT ALL ON \`stealth%\`.* TO 'stealth'@'localhost';
 GRANT ALL ON \`stealth%\`.* TO 'stealth'@'127.0.0.1';
 GRANT ALL ON \`stealth%\`.* TO 'stealth'@'::1';
 SQL
-    mariadb --socket="$sock" -uroot stealth < "$root/001_Stealthshared/src/Stealth.shared/Models/schema.sql"
+    mariadb --socket="$sock" -uroot stealth < "$root/src/Stealth.shared/Models/schema.sql"
 fi
 echo "MariaDB running on localhost:$port (data in $data)"

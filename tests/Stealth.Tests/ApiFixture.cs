@@ -17,7 +17,7 @@ public sealed class ApiFixture : IDisposable
         string server = Environment.GetEnvironmentVariable("STEALTH_TEST_SERVER") ?? "Server=localhost;Port=3306;User=stealth;Password=stealth";
         string root = AppContext.BaseDirectory;
         while (!File.Exists(Path.Combine(root, "Stealth.slnx"))) root = Path.GetDirectoryName(root)!;
-        string schema = File.ReadAllText(Path.Combine(root, "001_Stealthshared/src/Stealth.shared/Models/schema.sql"));
+        string schema = File.ReadAllText(Path.Combine(root, "src/Stealth.shared/Models/schema.sql"));
         using (var c = new MySqlConnection(server))
         {
             c.Open();
