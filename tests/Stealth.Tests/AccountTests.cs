@@ -35,7 +35,7 @@ public class AccountTests(ApiFixture api)
         page.WaitForAssertion(() => Assert.Contains("Invalid email/password", page.Markup));
 
         using (var db = api.Db()) { db.Userdetails.Find(id)!.Isdisabled = 1; db.SaveChanges(); }
-        Assert.False(await ctx.Services.GetRequiredService<IAccountService>().LoginAsync(new() { email = email, password = "password1", configsid = 1 }));
+        Assert.False(await ctx.Services.GetRequiredService<IAccountService>().LoginAsync(new() { Email = email, Password = "password1", Configsid = 1 }));
         Assert.DoesNotContain("token", ctx.LocalStorage.Keys);
     }
 
@@ -108,7 +108,7 @@ public class AccountTests(ApiFixture api)
         page.Find("form").Submit();
         await AppTestContext.Eventually(() => Assert.EndsWith("/login", ctx.Nav.Uri));
         var accounts = ctx.Services.GetRequiredService<IAccountService>();
-        await AppTestContext.Eventually(() => Assert.True(accounts.LoginAsync(new() { email = email, password = "newpassword2", configsid = 1 }).Result));
+        await AppTestContext.Eventually(() => Assert.True(accounts.LoginAsync(new() { Email = email, Password = "newpassword2", Configsid = 1 }).Result));
     }
 
     [Fact]

@@ -9,7 +9,6 @@ using Microsoft.Extensions.DependencyInjection.Extensions;
 using Microsoft.JSInterop.Infrastructure;
 using Microsoft.Extensions.DependencyInjection;
 using MudBlazor.Services;
-using Stealth.app.Models;
 using Stealth.app.Services;
 using Stealth.app.Shared;
 using Stealth.shared;
@@ -71,7 +70,7 @@ public class AppTestContext : BunitContext
     public async Task<int> SignIn(string nickname, string role = "user")
     {
         var (email, id) = await Member(nickname, role);
-        Assert.True(await Services.GetRequiredService<IAccountService>().LoginAsync(new LoginModel2 { email = email, password = "password1", configsid = 1 }));
+        Assert.True(await Services.GetRequiredService<IAccountService>().LoginAsync(new LoginModel { Email = email, Password = "password1", Configsid = 1 }));
         return id;
     }
 

@@ -12,6 +12,7 @@ using Microsoft.JSInterop;
 using MudBlazor;
 using Stealth.app.Services;
 using Stealth.app.Shared;
+using Stealth.shared;
 
 namespace Stealth.app.Pages
 {
@@ -34,7 +35,7 @@ namespace Stealth.app.Pages
         [Inject] private IJSRuntime jsr { get; set; }
         [Inject] private HttpClient Http { get; set; }
 
-        Models.LoginModel2 model = new Models.LoginModel2();
+        LoginModel model = new LoginModel();
         string[] errors = { };
 
         string errormsg = "";
@@ -99,18 +100,18 @@ namespace Stealth.app.Pages
             builder.OpenComponent<MudTextField<string>>(5);
             builder.AddAttribute(6, "Label", "Email Address");
             builder.AddAttribute(7, "Class", "mt-3");
-            builder.AddAttribute(8, "For", (Expression<Func<string>>)(() => model.email));
-            builder.AddAttribute(9, "Value", model.email);
-            builder.AddAttribute(10, "ValueChanged", EventCallback.Factory.Create<string>(this, (string value) => model.email = value));
+            builder.AddAttribute(8, "For", (Expression<Func<string>>)(() => model.Email));
+            builder.AddAttribute(9, "Value", model.Email);
+            builder.AddAttribute(10, "ValueChanged", EventCallback.Factory.Create<string>(this, (string value) => model.Email = value));
             builder.CloseComponent();
 
             builder.OpenComponent<MudTextField<string>>(11);
             builder.AddAttribute(12, "Label", "Password");
             builder.AddAttribute(13, "Class", "mt-3");
-            builder.AddAttribute(14, "For", (Expression<Func<string>>)(() => model.password));
+            builder.AddAttribute(14, "For", (Expression<Func<string>>)(() => model.Password));
             builder.AddAttribute(15, "InputType", InputType.Password);
-            builder.AddAttribute(16, "Value", model.password);
-            builder.AddAttribute(17, "ValueChanged", EventCallback.Factory.Create<string>(this, (string value) => model.password = value));
+            builder.AddAttribute(16, "Value", model.Password);
+            builder.AddAttribute(17, "ValueChanged", EventCallback.Factory.Create<string>(this, (string value) => model.Password = value));
             builder.CloseComponent();
 
             builder.OpenComponent<MudText>(18);
@@ -175,7 +176,7 @@ namespace Stealth.app.Pages
 
         async Task LoginClicked(EditContext context)
         {
-            model.configsid = 1;
+            model.Configsid = 1;
 
             try
             {

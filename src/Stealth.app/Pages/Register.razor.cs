@@ -67,10 +67,10 @@ public partial class Register : ComponentBase
         {
             //go to login
             Snackbar.Add("Your account has been registered", Severity.Success);
-            var model2 = new Stealth.app.Models.LoginModel2();
-            model2.email = cf.Email;
-            model2.password = cf.Password;
-            model2.configsid = _accountService.GetConfigsID();
+            var model2 = new LoginModel();
+            model2.Email = cf.Email;
+            model2.Password = cf.Password;
+            model2.Configsid = _accountService.GetConfigsID();
             bButtonDisabled = false;
 
             var rs = await _accountService.LoginAsync(model2);

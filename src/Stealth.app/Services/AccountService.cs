@@ -30,7 +30,7 @@ namespace Stealth.app.Services
             _httpClient = httpClient;
         }
 
-        public async Task<bool> LoginAsync(LoginModel2 model)
+        public async Task<bool> LoginAsync(LoginModel model)
         {
 		    HttpResponseMessage res = await _httpClient.PostAsJsonAsync("/auth/login", model);
 

@@ -1,10 +1,10 @@
-using Stealth.app.Models;
+using Stealth.shared;
 
 namespace Stealth.app.Services
 {
     public interface IAccountService
     {
-        Task<bool> LoginAsync(LoginModel2 model);
+        Task<bool> LoginAsync(LoginModel model);
         Task<bool> UserHasAccessAsync(string email);
         Task<bool> LogoutAsync();
         Task<string> GetToken();
