@@ -176,7 +176,7 @@ namespace Stealth.app.Pages
 
         async Task LoginClicked(EditContext context)
         {
-            model.Configsid = 1;
+            model.Configsid = _accountService.GetConfigsID();
 
             try
             {
