@@ -65,10 +65,9 @@ namespace Stealth.app.Components
         {
             NavManager.NavigateTo("/login", false, false);
         }
-        public async Task EditClicked(int sponsorid)
+        public async Task EditClicked(int eventid)
         {
-            string x = $"/eventedit/{sponsorid}";
-            NavManager.NavigateTo(x, false, false);
+            NavManager.NavigateTo($"/eventedit/{eventid}", false, false);
         }
 
         private async void OptionChecked(string option)

@@ -51,7 +51,7 @@ public class AttendeeList : ComponentBase {
     public void AddEventClicked() {
     }
 
-    public void ClientChanged() {
+    public void EventChanged() {
         GetData();
     }
 
@@ -104,7 +104,7 @@ public class AttendeeList : ComponentBase {
         builder.AddAttribute(16, "Label", "Event");
         builder.AddAttribute(17, "Variant", Variant.Outlined);
         builder.AddAttribute(18, "AnchorOrigin", Origin.BottomCenter);
-        builder.AddAttribute(19, "SelectedValuesChanged", EventCallback.Factory.Create<IEnumerable<string>>(this, ClientChanged));
+        builder.AddAttribute(19, "SelectedValuesChanged", EventCallback.Factory.Create<IEnumerable<string>>(this, EventChanged));
         builder.AddAttribute(20, "Value", SelectedEventTitle);
         builder.AddAttribute(21, "ValueChanged", EventCallback.Factory.Create<string>(this, value => SelectedEventTitle = value));
         builder.AddAttribute(22, "ChildContent", (RenderFragment)(b => {

@@ -33,7 +33,7 @@ public class NewPassword: ComponentBase
     private Models.NewPasswordForm model = new Models.NewPasswordForm();
     public string errormessage { get; set;}= "";
 
-    private int configsid { get; set; }
+    private int userdetailsid { get; set; }
 
     protected override async  Task OnParametersSetAsync()
     {
@@ -46,8 +46,7 @@ public class NewPassword: ComponentBase
             return;
         }
         
-        int result = await response.Content.ReadFromJsonAsync<int>();
-        configsid = result;
+        userdetailsid = await response.Content.ReadFromJsonAsync<int>();
     }
 
     private async void OnValidSubmit(EditContext context)
@@ -57,7 +56,7 @@ public class NewPassword: ComponentBase
         StateHasChanged();
 
         NewPasswordModel newpasswordmodel = new NewPasswordModel();
-        newpasswordmodel.ConfigsID = configsid;
+        newpasswordmodel.ConfigsID = userdetailsid;
         newpasswordmodel.NewPassword = model.Password1;       
 
         try
@@ -103,7 +102,7 @@ public class NewPassword: ComponentBase
     {
         builder.AddMarkupContent(0, "<div><p style=\"text-align:center;\"><img src=\"custlogo.png\" style=\"align-content:center\"></p></div>\r\n<br>");
 
-        if (configsid == -1)
+        if (userdetailsid == -1)
         {
             builder.OpenComponent<MudText>(1);
             builder.AddAttribute(2, "Typo", Typo.subtitle1);
@@ -114,7 +113,7 @@ public class NewPassword: ComponentBase
             return;
         }
 
-        if (configsid == 0)
+        if (userdetailsid == 0)
         {
             builder.OpenComponent<MudText>(7);
             builder.AddAttribute(8, "Typo", Typo.subtitle1);

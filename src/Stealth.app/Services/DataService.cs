@@ -188,7 +188,7 @@ namespace Stealth.app.Services
         public async Task<IEnumerable<VFeedbacks>> GetFeedbacks()
         {
             configsid = _accountService.GetConfigsID();
-            IEnumerable<VFeedbacks>? vers = null;
+            IEnumerable<VFeedbacks>? feedbacks = null;
             JsonSerializerOptions jso = new JsonSerializerOptions { PropertyNameCaseInsensitive = true };
             jso.Converters.Add(new DateOnlyJsonConverter());
             try
@@ -203,18 +203,18 @@ namespace Stealth.app.Services
                 }
                 else if (response.StatusCode == HttpStatusCode.NoContent)
                 {
-                    vers = null;
+                    feedbacks = null;
                 }
                 else if (response.IsSuccessStatusCode)
                 {
-                    vers = await response.Content.ReadFromJsonAsync<IEnumerable<VFeedbacks>>(jso);
+                    feedbacks = await response.Content.ReadFromJsonAsync<IEnumerable<VFeedbacks>>(jso);
                 }
             }
             catch (Exception ex)
             {
                 await _jsr.InvokeVoidAsync("alert", "Warning! Get Feedback API Exception "+ex.Message.ToString());
             }
-            return vers;
+            return feedbacks;
         }
         public async Task<IEnumerable<VSponsors>> GetSponsors()
         {
