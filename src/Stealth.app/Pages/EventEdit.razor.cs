@@ -119,20 +119,20 @@ namespace Stealth.app.Pages
             evnt.Configsid = _accountService.GetConfigsID();
 
             // start field
-            evnt.Timeeventfrom = new DateTime(Convert.ToInt32(model.dateFrom.Value.Year)
-                                             , Convert.ToInt32(model.dateFrom.Value.Month)
-                                             , Convert.ToInt32(model.dateFrom.Value.Day)
-                                             , Convert.ToInt32(model.timeFrom.Value.Hours)
-                                             , Convert.ToInt32(model.timeFrom.Value.Minutes), 0);
+            evnt.Timeeventfrom = new DateTime(model.dateFrom.Value.Year
+                                             , model.dateFrom.Value.Month
+                                             , model.dateFrom.Value.Day
+                                             , model.timeFrom.Value.Hours
+                                             , model.timeFrom.Value.Minutes, 0);
 
             // end field
             if (model.dateTo.HasValue && model.timeTo.HasValue)
             {
-                evnt.Timeeventto = new DateTime(Convert.ToInt32(model.dateTo.Value.Year)
-                                              , Convert.ToInt32(model.dateTo.Value.Month)
-                                              , Convert.ToInt32(model.dateTo.Value.Day)
-                                              , Convert.ToInt32(model.timeTo.Value.Hours)
-                                              , Convert.ToInt32(model.timeTo.Value.Minutes), 0);
+                evnt.Timeeventto = new DateTime(model.dateTo.Value.Year
+                                              , model.dateTo.Value.Month
+                                              , model.dateTo.Value.Day
+                                              , model.timeTo.Value.Hours
+                                              , model.timeTo.Value.Minutes, 0);
             }
 
             evnt.Headline = model.Headline.Trim();
@@ -166,8 +166,8 @@ namespace Stealth.app.Pages
 
             builder.OpenComponent<EditForm>(1);
             builder.AddAttribute(2, "Model", model);
-            builder.AddAttribute(3, "OnValidSubmit", EventCallback.Factory.Create<EditContext>(this, new Action<EditContext>(OnValidSubmit)));
-            builder.AddAttribute(4, "ChildContent", (RenderFragment<EditContext>)(context => new RenderFragment(BuildForm)));
+            builder.AddAttribute(3, "OnValidSubmit", EventCallback.Factory.Create<EditContext>(this, OnValidSubmit));
+            builder.AddAttribute(4, "ChildContent", (RenderFragment<EditContext>)(context => BuildForm));
             builder.CloseComponent();
         }
 
@@ -322,7 +322,7 @@ namespace Stealth.app.Pages
             builder.AddAttribute(1, "Variant", Variant.Filled);
             builder.AddAttribute(2, "Color", Color.Secondary);
             builder.AddAttribute(3, "Class", "ml-auto");
-            builder.AddAttribute(4, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, new Action(BackClicked)));
+            builder.AddAttribute(4, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, BackClicked));
             builder.AddAttribute(5, "ChildContent", (RenderFragment)(text => text.AddContent(0, "Back")));
             builder.CloseComponent();
 

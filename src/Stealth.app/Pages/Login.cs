@@ -201,7 +201,7 @@ namespace Stealth.app.Pages
             {
                 bButtonDisabled = false;
                 _processing = false;
-                await jsr.InvokeVoidAsync("alert", $"Warning! Login Exception {ex.Message.ToString()}");
+                await jsr.InvokeVoidAsync("alert", $"Warning! Login Exception {ex.Message}");
             }
         }
 

@@ -92,7 +92,7 @@ public class NewPassword: ComponentBase
         }
         catch (Exception e)
         {
-            await jsr.InvokeVoidAsync("alert", "Warning! New Password Exception " + e.Message.ToString());
+            await jsr.InvokeVoidAsync("alert", "Warning! New Password Exception " + e.Message);
             bButtonDisabled = false;
             StateHasChanged();
         }
@@ -125,8 +125,8 @@ public class NewPassword: ComponentBase
         }
 
         builder.OpenComponent<EditForm>(13);
-        builder.AddAttribute(14, "Model", (object)model);
-        builder.AddAttribute(15, "OnValidSubmit", EventCallback.Factory.Create<EditContext>(this, new Action<EditContext>(OnValidSubmit)));
+        builder.AddAttribute(14, "Model", model);
+        builder.AddAttribute(15, "OnValidSubmit", EventCallback.Factory.Create<EditContext>(this, OnValidSubmit));
         builder.AddAttribute(16, "ChildContent", (RenderFragment<EditContext>)(editContext => form =>
         {
             form.OpenComponent<DataAnnotationsValidator>(17);
@@ -159,7 +159,7 @@ public class NewPassword: ComponentBase
                             card.AddAttribute(39, "For", (Expression<Func<string>>)(() => model.Password1));
                             card.AddAttribute(40, "InputType", InputType.Password);
                             card.AddAttribute(41, "Value", model.Password1);
-                            card.AddAttribute(42, "ValueChanged", EventCallback.Factory.Create<string>(this, new Action<string>(value => model.Password1 = value)));
+                            card.AddAttribute(42, "ValueChanged", EventCallback.Factory.Create<string>(this, value => model.Password1 = value));
                             card.CloseComponent();
 
                             card.OpenComponent<MudTextField<string>>(44);
@@ -168,7 +168,7 @@ public class NewPassword: ComponentBase
                             card.AddAttribute(47, "For", (Expression<Func<string>>)(() => model.Password2));
                             card.AddAttribute(48, "InputType", InputType.Password);
                             card.AddAttribute(49, "Value", model.Password2);
-                            card.AddAttribute(50, "ValueChanged", EventCallback.Factory.Create<string>(this, new Action<string>(value => model.Password2 = value)));
+                            card.AddAttribute(50, "ValueChanged", EventCallback.Factory.Create<string>(this, value => model.Password2 = value));
                             card.CloseComponent();
 
                             card.OpenComponent<MudText>(52);

@@ -69,7 +69,7 @@ public class PasswordReset: ComponentBase
         }
         catch (Exception e)
         {
-            await jsr.InvokeVoidAsync("alert", "Warning! Password Reset Exception " + e.Message.ToString());
+            await jsr.InvokeVoidAsync("alert", "Warning! Password Reset Exception " + e.Message);
             bButtonDisabled = false;
             StateHasChanged();
         }
@@ -85,8 +85,8 @@ public class PasswordReset: ComponentBase
         builder.AddMarkupContent(0, "<div><p style=\"text-align:center;\"><img src=\"custlogo.png\" style=\"align-content:center\"></p></div>\r\n<br>\r\n\r\n");
 
         builder.OpenComponent<EditForm>(1);
-        builder.AddAttribute(2, "Model", (object)Model);
-        builder.AddAttribute(3, "OnSubmit", EventCallback.Factory.Create<EditContext>(this, new Action<EditContext>(OnValidSubmit)));
+        builder.AddAttribute(2, "Model", Model);
+        builder.AddAttribute(3, "OnSubmit", EventCallback.Factory.Create<EditContext>(this, OnValidSubmit));
         builder.AddAttribute(4, "ChildContent", (RenderFragment<EditContext>)(editContext => form =>
         {
             form.OpenComponent<DataAnnotationsValidator>(5);
@@ -118,7 +118,7 @@ public class PasswordReset: ComponentBase
                             content.AddAttribute(26, "Label", "Email Address");
                             content.AddAttribute(27, "Class", "mt-3");
                             content.AddAttribute(28, "Value", Model.Value);
-                            content.AddAttribute(29, "ValueChanged", EventCallback.Factory.Create<string>(this, new Action<string>(value => Model.Value = value)));
+                            content.AddAttribute(29, "ValueChanged", EventCallback.Factory.Create<string>(this, value => Model.Value = value));
                             content.CloseComponent();
                         }));
                         card.CloseComponent();
@@ -130,7 +130,7 @@ public class PasswordReset: ComponentBase
                             actions.AddAttribute(34, "Variant", Variant.Filled);
                             actions.AddAttribute(35, "Color", Color.Secondary);
                             actions.AddAttribute(36, "Class", "ml-auto");
-                            actions.AddAttribute(37, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, new Action(BackClicked)));
+                            actions.AddAttribute(37, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, BackClicked));
                             actions.AddAttribute(38, "ChildContent", (RenderFragment)(back => back.AddContent(39, "Back")));
                             actions.CloseComponent();
 

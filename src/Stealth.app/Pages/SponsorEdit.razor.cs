@@ -100,7 +100,7 @@ public class SponsorEdit : ComponentBase
 
         builder.OpenComponent<EditForm>(1);
         builder.AddAttribute(2, "Model", model);
-        builder.AddAttribute(3, "OnValidSubmit", EventCallback.Factory.Create<EditContext>(this, new Action<EditContext>(OnValidSubmit)));
+        builder.AddAttribute(3, "OnValidSubmit", EventCallback.Factory.Create<EditContext>(this, OnValidSubmit));
         builder.AddAttribute(4, "ChildContent", (RenderFragment<EditContext>)(context => formBuilder => BuildForm(formBuilder)));
         builder.CloseComponent();
     }

@@ -60,9 +60,7 @@ namespace Stealth.app.Services
             {
                 return false;
             }
-            bool authData = await res.Content.ReadFromJsonAsync<bool>();
-
-            return authData;
+            return await res.Content.ReadFromJsonAsync<bool>();
         }
 
         public async Task<bool> LogoutAsync()
@@ -95,12 +93,10 @@ namespace Stealth.app.Services
         public async Task<int> GetUserDetailsID()
         {
             string res = await _localStorageService.GetItemAsync<string>("userdetailsid");
-            int result;
             if (string.IsNullOrEmpty(res)) { return 0; }
             else
             {
-                result = int.Parse(res);
-                return result;
+                return int.Parse(res);
             }
         }
 

@@ -42,8 +42,7 @@ namespace Stealth.app.Services
             try
             {
                 var requestMsg = new HttpRequestMessage(HttpMethod.Get, "/public/homepage/"+configsid);
-                var client = _httpClient;
-                var response = await client.SendAsync(requestMsg);
+                var response = await _httpClient.SendAsync(requestMsg);
                 if (response.StatusCode == HttpStatusCode.Unauthorized)
                 {
                     await _accountService.LogoutAsync();
@@ -59,7 +58,7 @@ namespace Stealth.app.Services
             }
             catch (Exception ex)
             {
-                await _jsr.InvokeVoidAsync("alert", "Warning! Get Homepage API Exception "+ex.Message.ToString());
+                await _jsr.InvokeVoidAsync("alert", "Warning! Get Homepage API Exception "+ex.Message);
             }
             return lstHomePages;
         }
@@ -72,8 +71,7 @@ namespace Stealth.app.Services
             try
             {
                 var requestMsg = new HttpRequestMessage(HttpMethod.Get, "/public/nicknames/"+configsid);
-                var client = _httpClient;
-                var response = await client.SendAsync(requestMsg);
+                var response = await _httpClient.SendAsync(requestMsg);
                 if (response.StatusCode == HttpStatusCode.Unauthorized)
                 {
                     await _accountService.LogoutAsync();
@@ -89,7 +87,7 @@ namespace Stealth.app.Services
             }
             catch (Exception ex)
             {
-                await _jsr.InvokeVoidAsync("alert", "Warning! Get Nick Names Exception "+ex.Message.ToString());
+                await _jsr.InvokeVoidAsync("alert", "Warning! Get Nick Names Exception "+ex.Message);
             }
             return nicknames;
         }
@@ -104,8 +102,7 @@ namespace Stealth.app.Services
             try
             {
                 var requestMsg = new HttpRequestMessage(HttpMethod.Get, "/public/events/"+configsid);
-                var client = _httpClient;
-                var response = await client.SendAsync(requestMsg);
+                var response = await _httpClient.SendAsync(requestMsg);
                 if (response.StatusCode == HttpStatusCode.Unauthorized)
                 {
                     await _accountService.LogoutAsync();
@@ -121,7 +118,7 @@ namespace Stealth.app.Services
             }
             catch (Exception ex)
             {
-                await _jsr.InvokeVoidAsync("alert", "Warning! Get Events API Exception "+ex.Message.ToString());
+                await _jsr.InvokeVoidAsync("alert", "Warning! Get Events API Exception "+ex.Message);
             }
             return events;
         }
@@ -134,8 +131,7 @@ namespace Stealth.app.Services
             try
             {
                 var requestMsg = new HttpRequestMessage(HttpMethod.Get, "/public/eventattendees/"+configsid);
-                var client = _httpClient;
-                var response = await client.SendAsync(requestMsg);
+                var response = await _httpClient.SendAsync(requestMsg);
                 if (response.StatusCode == HttpStatusCode.Unauthorized)
                 {
                     await _accountService.LogoutAsync();
@@ -151,7 +147,7 @@ namespace Stealth.app.Services
             }
             catch (Exception ex)
             {
-                await _jsr.InvokeVoidAsync("alert", "Warning! Get Event Attendees API Exception "+ex.Message.ToString());
+                await _jsr.InvokeVoidAsync("alert", "Warning! Get Event Attendees API Exception "+ex.Message);
             }
             return eventattendees;
         }
@@ -164,8 +160,7 @@ namespace Stealth.app.Services
             try
             {
                 var requestMsg = new HttpRequestMessage(HttpMethod.Get, "/public/versions/"+configsid);
-                var client = _httpClient;
-                var response = await client.SendAsync(requestMsg);
+                var response = await _httpClient.SendAsync(requestMsg);
                 if (response.StatusCode == HttpStatusCode.Unauthorized)
                 {
                     await _accountService.LogoutAsync();
@@ -181,7 +176,7 @@ namespace Stealth.app.Services
             }
             catch (Exception ex)
             {
-                await _jsr.InvokeVoidAsync("alert", "Warning! Get Version History API Exception "+ex.Message.ToString());
+                await _jsr.InvokeVoidAsync("alert", "Warning! Get Version History API Exception "+ex.Message);
             }
             return vers;
         }
@@ -195,8 +190,7 @@ namespace Stealth.app.Services
             {
                 var requestMsg = new HttpRequestMessage(HttpMethod.Get, "/club/feedbacks/"+configsid);
                 requestMsg.Headers.Add("Authorization", "Bearer " + await _accountService.GetToken());
-                var client = _httpClient;
-                var response = await client.SendAsync(requestMsg);
+                var response = await _httpClient.SendAsync(requestMsg);
                 if (response.StatusCode == HttpStatusCode.Unauthorized)
                 {
                     await _accountService.LogoutAsync();
@@ -212,7 +206,7 @@ namespace Stealth.app.Services
             }
             catch (Exception ex)
             {
-                await _jsr.InvokeVoidAsync("alert", "Warning! Get Feedback API Exception "+ex.Message.ToString());
+                await _jsr.InvokeVoidAsync("alert", "Warning! Get Feedback API Exception "+ex.Message);
             }
             return feedbacks;
         }
@@ -227,8 +221,7 @@ namespace Stealth.app.Services
             try
             {
                 var requestMsg = new HttpRequestMessage(HttpMethod.Get, "/public/sponsors/"+configsid);
-                var client = _httpClient;
-                var response = await client.SendAsync(requestMsg);
+                var response = await _httpClient.SendAsync(requestMsg);
                 if (response.StatusCode == HttpStatusCode.Unauthorized)
                 {
                     await _accountService.LogoutAsync();
@@ -244,7 +237,7 @@ namespace Stealth.app.Services
             }
             catch (Exception ex)
             {
-                await _jsr.InvokeVoidAsync("alert", "Warning! Get Sponsors API Exception "+ex.Message.ToString());
+                await _jsr.InvokeVoidAsync("alert", "Warning! Get Sponsors API Exception "+ex.Message);
             }
             return sponsors;
         }
@@ -258,8 +251,7 @@ namespace Stealth.app.Services
             {
                 var requestMsg = new HttpRequestMessage(HttpMethod.Get, "/club/userdetail/"+userdetailsid);
                 requestMsg.Headers.Add("Authorization", "Bearer " + await _accountService.GetToken());
-                var client = _httpClient;
-                var response = await client.SendAsync(requestMsg);
+                var response = await _httpClient.SendAsync(requestMsg);
                 if (response.StatusCode == HttpStatusCode.Unauthorized)
                 {
                     await _accountService.LogoutAsync();
@@ -275,7 +267,7 @@ namespace Stealth.app.Services
             }
             catch (Exception ex)
             {
-                await _jsr.InvokeVoidAsync("alert", "Warning! Get User API Exception "+ex.Message.ToString());
+                await _jsr.InvokeVoidAsync("alert", "Warning! Get User API Exception "+ex.Message);
             }
             return userdetails;
         }
@@ -289,8 +281,7 @@ namespace Stealth.app.Services
             {
                 var requestMsg = new HttpRequestMessage(HttpMethod.Get, "/club/userdetails/"+configsid);
                 requestMsg.Headers.Add("Authorization", "Bearer " + await _accountService.GetToken());
-                var client = _httpClient;
-                var response = await client.SendAsync(requestMsg);
+                var response = await _httpClient.SendAsync(requestMsg);
                 if (response.StatusCode == HttpStatusCode.Unauthorized)
                 {
                     await _accountService.LogoutAsync();
@@ -306,7 +297,7 @@ namespace Stealth.app.Services
             }
             catch (Exception ex)
             {
-                await _jsr.InvokeVoidAsync("alert", "Warning! Get Users API Exception "+ex.Message.ToString());
+                await _jsr.InvokeVoidAsync("alert", "Warning! Get Users API Exception "+ex.Message);
             }
             return userdetails;
         }
@@ -320,8 +311,7 @@ namespace Stealth.app.Services
             {
                 var requestMsg = new HttpRequestMessage(HttpMethod.Get, "/club/logs/"+configsid);
                 requestMsg.Headers.Add("Authorization", "Bearer " + await _accountService.GetToken());
-                var client = _httpClient;
-                var response = await client.SendAsync(requestMsg);
+                var response = await _httpClient.SendAsync(requestMsg);
                 if (response.StatusCode == HttpStatusCode.Unauthorized)
                 {
                     await _accountService.LogoutAsync();
@@ -337,7 +327,7 @@ namespace Stealth.app.Services
             }
             catch (Exception ex)
             {
-                await _jsr.InvokeVoidAsync("alert", "Warning! Get User Logs API Exception "+ex.Message.ToString());
+                await _jsr.InvokeVoidAsync("alert", "Warning! Get User Logs API Exception "+ex.Message);
             }
             return vuserlogs;
         }
@@ -350,8 +340,7 @@ namespace Stealth.app.Services
             {
                 var requestMsg = new HttpRequestMessage(HttpMethod.Get, "/club/sponsor/" + sponsorid);
                 requestMsg.Headers.Add("Authorization", "Bearer " + await _accountService.GetToken());
-                var client = _httpClient;
-                var response = await client.SendAsync(requestMsg);
+                var response = await _httpClient.SendAsync(requestMsg);
                 if (response.StatusCode == HttpStatusCode.Unauthorized)
                 {
                     await _accountService.LogoutAsync();
@@ -367,7 +356,7 @@ namespace Stealth.app.Services
             }
             catch (Exception ex)
             {
-                await _jsr.InvokeVoidAsync("alert", "Warning! Get Sponsors API Exception "+ex.Message.ToString());
+                await _jsr.InvokeVoidAsync("alert", "Warning! Get Sponsors API Exception "+ex.Message);
             }
             return sponsor;
         }
@@ -396,7 +385,7 @@ namespace Stealth.app.Services
             }
             catch (Exception ex)
             {
-                await _jsr.InvokeVoidAsync("alert", "Warning! Save Sponsor Exception "+ex.Message.ToString());
+                await _jsr.InvokeVoidAsync("alert", "Warning! Save Sponsor Exception "+ex.Message);
                 return null;
             }
             return newspn;
@@ -410,8 +399,7 @@ namespace Stealth.app.Services
             {
                 var requestMsg = new HttpRequestMessage(HttpMethod.Get, "/club/event/" + eventid);
                 requestMsg.Headers.Add("Authorization", "Bearer " + await _accountService.GetToken());
-                var client = _httpClient;
-                var response = await client.SendAsync(requestMsg);
+                var response = await _httpClient.SendAsync(requestMsg);
                 if (response.StatusCode == HttpStatusCode.Unauthorized)
                 {
                     await _accountService.LogoutAsync();
@@ -427,7 +415,7 @@ namespace Stealth.app.Services
             }
             catch (Exception ex)
             {
-                await _jsr.InvokeVoidAsync("alert", "Warning! Get Event API Exception "+ex.Message.ToString());
+                await _jsr.InvokeVoidAsync("alert", "Warning! Get Event API Exception "+ex.Message);
             }
             return evnt;
         }
@@ -456,7 +444,7 @@ namespace Stealth.app.Services
             }
             catch (Exception ex)
             {
-                await _jsr.InvokeVoidAsync("alert", "Warning! Save Event email Update Exception "+ex.Message.ToString());
+                await _jsr.InvokeVoidAsync("alert", "Warning! Save Event email Update Exception "+ex.Message);
                 return null;
             }
             return newevt;
@@ -478,7 +466,7 @@ namespace Stealth.app.Services
             }
             catch (Exception ex)
             {
-                await _jsr.InvokeVoidAsync("alert", "Warning! Create Log Exception "+ex.Message.ToString());
+                await _jsr.InvokeVoidAsync("alert", "Warning! Create Log Exception "+ex.Message);
             }
             return true;
         }
@@ -504,7 +492,7 @@ namespace Stealth.app.Services
             }
             catch (Exception ex)
             {
-                await _jsr.InvokeVoidAsync("alert", "Warning! Save Feedback Exception "+ex.Message.ToString());
+                await _jsr.InvokeVoidAsync("alert", "Warning! Save Feedback Exception "+ex.Message);
                 return false;
             }
             return false;
@@ -538,7 +526,7 @@ namespace Stealth.app.Services
             }
             catch (Exception ex)
             {
-                await _jsr.InvokeVoidAsync("alert", "Warning! Save Userdetails Update Exception "+ex.Message.ToString());
+                await _jsr.InvokeVoidAsync("alert", "Warning! Save Userdetails Update Exception "+ex.Message);
                 return null;
             }
             return newuserdetails;
@@ -552,8 +540,7 @@ namespace Stealth.app.Services
             try
             {
                 var requestMsg = new HttpRequestMessage(HttpMethod.Get, "/public/abouts/"+configsid);
-                var client = _httpClient;
-                var response = await client.SendAsync(requestMsg);
+                var response = await _httpClient.SendAsync(requestMsg);
                 if (response.StatusCode == HttpStatusCode.Unauthorized)
                 {
                     await _accountService.LogoutAsync();
@@ -569,7 +556,7 @@ namespace Stealth.app.Services
             }
             catch (Exception ex)
             {
-                await _jsr.InvokeVoidAsync("alert", "Warning! Get Abouts API Exception "+ex.Message.ToString());
+                await _jsr.InvokeVoidAsync("alert", "Warning! Get Abouts API Exception "+ex.Message);
             }
             return abouts;
         }
@@ -583,8 +570,7 @@ namespace Stealth.app.Services
             {
                 var requestMsg = new HttpRequestMessage(HttpMethod.Get, "/invoice/configs/"+configsid);
                 requestMsg.Headers.Add("Authorization", "Bearer " + await _accountService.GetToken());
-                var client = _httpClient;
-                var response = await client.SendAsync(requestMsg);
+                var response = await _httpClient.SendAsync(requestMsg);
                 if (response.StatusCode == HttpStatusCode.Unauthorized)
                 {
                     await _accountService.LogoutAsync();
@@ -600,7 +586,7 @@ namespace Stealth.app.Services
             }
             catch (Exception ex)
             {
-                await _jsr.InvokeVoidAsync("alert", "Warning! Get Settings API Exception "+ex.Message.ToString());
+                await _jsr.InvokeVoidAsync("alert", "Warning! Get Settings API Exception "+ex.Message);
             }
             return configs;
         }
@@ -627,7 +613,7 @@ namespace Stealth.app.Services
             }
             catch (Exception ex)
             {
-                await _jsr.InvokeVoidAsync("alert", "Warning! Registration Exception "+ex.Message.ToString());
+                await _jsr.InvokeVoidAsync("alert", "Warning! Registration Exception "+ex.Message);
             }
             return "Error";
         }
@@ -654,7 +640,7 @@ namespace Stealth.app.Services
             }
             catch (Exception ex)
             {
-                await _jsr.InvokeVoidAsync("alert", "Warning! Attending Event Exception "+ex.Message.ToString());
+                await _jsr.InvokeVoidAsync("alert", "Warning! Attending Event Exception "+ex.Message);
                 return false;
             }
             return false;
