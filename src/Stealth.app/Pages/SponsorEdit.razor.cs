@@ -12,10 +12,10 @@ using MudBlazor;
 
 namespace Stealth.app.Pages;
 
-[Microsoft.AspNetCore.Authorization.Authorize(Roles ="super,admin")]
-[Microsoft.AspNetCore.Components.Route("/sponsoredit/{sponsorid:int}")]
-[Microsoft.AspNetCore. Components.Route("/sponsoredit")]
-[Microsoft.AspNetCore.Components.Layout(typeof(Stealth.app.Shared.MainLayout))]
+[Authorize(Roles = "super,admin")]
+[Route("/sponsoredit/{sponsorid:int}")]
+[Route("/sponsoredit")]
+[Layout(typeof(Stealth.app.Shared.MainLayout))]
 public class SponsorEdit : ComponentBase
 {
     [Parameter]
