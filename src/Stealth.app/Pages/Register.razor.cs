@@ -67,13 +67,13 @@ public partial class Register : ComponentBase
         {
             //go to login
             Snackbar.Add("Your account has been registered", Severity.Success);
-            var model2 = new LoginModel();
-            model2.Email = cf.Email;
-            model2.Password = cf.Password;
-            model2.Configsid = _accountService.GetConfigsID();
+            var loginmodel = new LoginModel();
+            loginmodel.Email = cf.Email;
+            loginmodel.Password = cf.Password;
+            loginmodel.Configsid = _accountService.GetConfigsID();
             bButtonDisabled = false;
 
-            var rs = await _accountService.LoginAsync(model2);
+            var rs = await _accountService.LoginAsync(loginmodel);
             if (rs) NavManager.NavigateTo("/", false,false); 
         }
         else
