@@ -66,6 +66,21 @@ public class AccountTests(ApiFixture api)
     }
 
     [Fact]
+    public async Task Register_goes_to_login_when_the_sign_in_after_it_fails()
+    {
+        await using var ctx = new AppTestContext(api);
+        ctx.Services.AddScoped(sp => api.CreateClient(new ServerError("/auth/login")));
+        var page = ctx.RenderPage<Register>();
+        page.Field("Email Address").Change("ruth@example.com");
+        page.Field("Nick Name").Change("Ruth");
+        page.Field("Password").Change("password1");
+        page.Field("Password Again").Change("password1");
+        page.Find("form").Submit();
+        await AppTestContext.Eventually(() => Assert.EndsWith("/login", ctx.Nav.Uri));
+        Assert.DoesNotContain("token", ctx.LocalStorage.Keys);
+    }
+
+    [Fact]
     public async Task Register_refuses_a_taken_nickname_or_email_with_the_APIs_message()
     {
         await using var ctx = new AppTestContext(api);
@@ -123,7 +138,7 @@ public class AccountTests(ApiFixture api)
             u.Timepasswordresetexpires = DateTime.Now.AddMinutes(-1);
             db.SaveChanges();
         }
-        foreach (var key in new[] { "oldkey", "nosuchkey" })
+        foreach (var key in new[] { "oldkey", "nosuchkey", null })
         {
             var page = ctx.Render<NewPassword>(p => p.Add(x => x.NewPasswordResetKey, key));
             page.WaitForAssertion(() => Assert.Contains("Your password reset has expired", page.Markup));

@@ -35,6 +35,8 @@ public class EventTests(ApiFixture api)
             using var db = api.Db();
             Assert.Equal("Driving", db.Eventattendees.Single(a => a.Eventid == eventid && a.Userdetailsid == me).Option);
         });
+        page.WaitForAssertion(() => Assert.Contains("Who's going", page.Markup));
+        Assert.Contains("Dev", page.FindAll(".mud-chip").Last().TextContent);
 
         var again = ctx.RenderPage<EventsPage>(("eventid", eventid));
         again.WaitForAssertion(() => Assert.Contains("mud-chip-selected", again.FindAll(".mud-chip").First(c => c.TextContent.Contains("Driving")).ClassName));
@@ -78,15 +80,18 @@ public class EventTests(ApiFixture api)
         Assert.Equal((sbyte)1, saved.Isclubstand);
         Assert.Equal(admin, saved.Createdbyuserid);
 
+        using (var db = api.Db()) { db.Events.Find(saved.Id)!.Timeeventto = new DateTime(2027, 4, 3, 17, 0, 0); db.SaveChanges(); }
         var update = ctx.RenderPage<EventEdit>(("eventid", saved.Id));
         update.WaitForAssertion(() => Assert.Equal("Spring Cruise", update.Field("Event Name").GetAttribute("value")));
         update.Field("Host").Change("Stealth");
+        await update.InvokeAsync(() => update.FindComponents<MudDatePicker>()[1].Instance.DateChanged.InvokeAsync(null));
         update.Find("form").Submit();
         await AppTestContext.Eventually(() =>
         {
             using var db = api.Db();
             var e = db.Events.Find(saved.Id)!;
             Assert.Equal("Stealth", e.Host);
+            Assert.Null(e.Timeeventto);
             Assert.Equal(admin, e.Updatedbyuserid);
         });
     }

@@ -1,4 +1,5 @@
 using Bunit;
+using Stealth.app.Components;
 using Stealth.app.Pages;
 using Stealth.shared.Models;
 
@@ -27,6 +28,7 @@ public class SponsorTests(ApiFixture api)
         Assert.NotNull(page.Find("a[href='tel:01234 567890']"));
         Assert.Contains("STEALTH10", page.Markup);
         Assert.Contains(page.FindAll("button"), b => b.TextContent == "All Sponsors");
+        Assert.Empty(ctx.Render<Facebook>(p => p.Add(f => f.url, "")).Markup);
     }
 
     [Fact]

@@ -70,9 +70,11 @@ namespace Stealth.app.Components
             NavManager.NavigateTo($"/eventedit/{eventid}", false, false);
         }
 
-        private async void OptionChecked(string option)
+        private async Task OptionChecked(string option)
         {
             await Attending(option);
+            eventattendees = await _ds.GetEventAttendees();
+            await OnParametersSetAsync();
         }
         private async Task<bool> Attending(string option)
         {

@@ -18,7 +18,7 @@ public partial class Facebook : ComponentBase
         {
             link = link.Replace("http://","https://");
         }
-        if (!link.ToLower().Contains("facebook.com/"))
+        if (!string.IsNullOrEmpty(link) && !link.ToLower().Contains("facebook.com/"))
         {
             link = "https://facebook.com/" + link;
         }

@@ -134,6 +134,10 @@ namespace Stealth.app.Pages
                                               , model.timeTo.Value.Hours
                                               , model.timeTo.Value.Minutes, 0);
             }
+            else
+            {
+                evnt.Timeeventto = null;
+            }
 
             evnt.Headline = model.Headline.Trim();
             evnt.Meetingpoints = model.Meetingpoints.Trim();

@@ -43,6 +43,7 @@ public class NewPassword: ComponentBase
         
         if (!response.IsSuccessStatusCode)
         {
+            userdetailsid = -1;
             return;
         }
         

@@ -75,6 +75,7 @@ public partial class Register : ComponentBase
 
             var rs = await _accountService.LoginAsync(loginmodel);
             if (rs) NavManager.NavigateTo("/", false,false); 
+            else NavManager.NavigateTo("/login", false, false);
         }
         else
         {
