@@ -11,7 +11,7 @@ namespace Stealth.Tests;
 public class SharedTests(ApiFixture api)
 {
     [Fact]
-    public async Task JwtParser_reads_the_role_claim_of_the_APIs_token_but_not_a_role_list()
+    public async Task JwtParser_reads_the_role_claim_of_the_APIs_token_and_each_role_of_a_role_list()
     {
         await using var ctx = new AppTestContext(api);
         // "Who???" puts '_' of the URL-safe alphabet into the token's payload.
@@ -24,7 +24,7 @@ public class SharedTests(ApiFixture api)
         }
 
         string payload = Convert.ToBase64String(Encoding.UTF8.GetBytes("{\"role\":[\"admin\",\"super\"]}")).TrimEnd('=');
-        Assert.DoesNotContain(JwtParser.ParseClaimsFromJwt("e30." + payload + ".sig"), c => c.Type == ClaimTypes.Role);
+        Assert.Equal(new[] { "admin", "super" }, JwtParser.ParseClaimsFromJwt("e30." + payload + ".sig").Where(c => c.Type == ClaimTypes.Role).Select(c => c.Value));
     }
 
     [Fact]

@@ -25,6 +25,10 @@ namespace Stealth.shared.Helpers
                 {
                     lstClaims.Add(new Claim(ClaimTypes.Role, roles.ToString()));
                 }
+                else
+                {
+                    lstClaims.AddRange(JsonSerializer.Deserialize<string[]>(roles.ToString()).Select(role => new Claim(ClaimTypes.Role, role)));
+                }
 
                 keyValuePairs.Remove(ClaimTypes.Role);
             }
